@@ -100,6 +100,7 @@ namespace AeriesExtract.Data
 				// Every period is labelled with the configured year, not the dates in the row. For
 				// example, 2014 gives "2014-2015".
 				ap.AcademicYear = String.Format("{0}-{1}", Settings.AeriesSchoolYear, Settings.AeriesSchoolYear + 1);
+				ap.AttendanceMonthNumber = dr["MO"].ToString();
 
 				result.Add(ap);
 			}

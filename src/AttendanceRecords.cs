@@ -40,7 +40,7 @@ namespace AeriesExtract.Data
             // {0} is filled with the school code through String.Format, because each Access file
             // holds one school and may carry no SC column.
             schoolSql.Append(", {0} AS [SC]");
-            schoolSql.Append(", [CAR].[SE]");
+            schoolSql.Append(", CStr([CAR].[SE]) AS [SE]");
             schoolSql.Append(", [CAR].[CN]");
             schoolSql.Append(", [ATT].[CD]");
             schoolSql.Append(", [ATT].[DT]");
@@ -157,6 +157,7 @@ namespace AeriesExtract.Data
             sql.Append(" WHERE [STU].[DEL] = 0 AND [CAR].[DEL] = 0");
             sql.Append(" AND RTRIM([ATT].[CODE]) <> ''");
             sql.Append(" AND RTRIM([STU].[TG]) <> '*'");
+            sql.Append(" AND [STU].[SC] IN (" + Settings.AeriesSchoolString + ")");
             // UNION, not UNION ALL, so rows that repeat across both halves appear once.
             sql.Append(" UNION ");
             sql.Append("SELECT");
@@ -184,9 +185,9 @@ namespace AeriesExtract.Data
             sql.Append("	AND RTRIM([STU].[TG]) <> '*'");
             int[] schoolCds = Settings.AeriesSchoolCodes;
             string sep = "";
-            // The school filter binds only to the second SELECT; the period half is not limited by
-            // school code. With no positive codes the list is empty, giving "IN ()", which SQL
-            // Server rejects.
+            // This school filter binds only to the second SELECT; the period half above has its
+            // own. With no positive codes the list is empty, giving "IN ()", which SQL Server
+            // rejects.
             sql.Append(" AND [STU].[SC] IN (");
             foreach(int schoolCode in schoolCds)
             {

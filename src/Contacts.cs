@@ -61,6 +61,7 @@ namespace AeriesExtract.Data
 			sqlCON.Append(", [CON].[RL]");
 			sqlCON.Append(", [CON].[EM]");
 			sqlCON.Append(", [CON].[CL]");
+			sqlCON.Append(", [CON].[CD]");
 			sqlCON.Append(", [STU].[FK]");
 			sqlCON.Append(" FROM [STU] INNER JOIN [CON] ON [STU].[SN] = [CON].[SN]");
 			sqlCON.Append(" WHERE [STU].[TG] <> '*'");
@@ -74,6 +75,10 @@ namespace AeriesExtract.Data
 			sqlSTU.Append(", [STU].[FN]");
 			sqlSTU.Append(", [STU].[MN]");
 			sqlSTU.Append(", [STU].[BD]");
+			sqlSTU.Append(", '' AS [STU_AD]");
+			sqlSTU.Append(", '' AS [STU_CY]");
+			sqlSTU.Append(", '' AS [STU_ST]");
+			sqlSTU.Append(", '' AS [STU_ZC]");
 			sqlSTU.Append(", [STU].[PG] AS [NM]");
 			sqlSTU.Append(", '' AS [C_FN]");
 			sqlSTU.Append(", '' AS [C_LN]");
@@ -95,6 +100,7 @@ namespace AeriesExtract.Data
 			sqlSTU.Append(", 'Parent/Guardian' AS [RL]");
 			sqlSTU.Append(", '' AS [EM]");
 			sqlSTU.Append(", [STU].[CL] AS [CL]");
+			sqlSTU.Append(", '' AS [CD]");
 			sqlSTU.Append(", [STU].[FK]");
 			sqlSTU.Append(" FROM [STU]");
 			sqlSTU.Append(" WHERE [STU].[TG] <> '*' AND ([STU].[TL] <> '' OR [STU].[MW] <> '' OR [STU].[FW] <> '')");
@@ -277,11 +283,11 @@ namespace AeriesExtract.Data
 			sqlSTU.Append(", [STU].[FN]");
 			sqlSTU.Append(", [STU].[MN]");
 			sqlSTU.Append(", [STU].[BD]");
-			sqlSTU.Append(", [STU].[PG] AS [NM]");
 			sqlSTU.Append(", '' AS [STU_AD]");
 			sqlSTU.Append(", '' AS [STU_CY]");
 			sqlSTU.Append(", '' AS [STU_ST]");
 			sqlSTU.Append(", '' AS [STU_ZC]");
+			sqlSTU.Append(", [STU].[PG] AS [NM]");
 			sqlSTU.Append(", '' AS [C_FN]");
 			sqlSTU.Append(", '' AS [C_LN]");
 			sqlSTU.Append(", [STU].[AD]");

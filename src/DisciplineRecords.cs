@@ -134,6 +134,7 @@ namespace AeriesExtract.Data
                 newDiscipline.ShortCode = row["CODE"].ToString();
                 newDiscipline.ShortDescription = row["CODE_DESC"].ToString();
                 newDiscipline.LocationCode = row["LOCATION"].ToString();
+                newDiscipline.RefferedBy = row["REF_BY"].ToString();
                 newDiscipline.Notes = row["NOTES"].ToString();
                 newDiscipline.ExpulsionNotes = row["EXP_NOTES"].ToString();
                 newDiscipline.ExpulsionCommitteeDate = (row["COM_DATE"] == DBNull.Value) ? (DateTime?)null : Convert.ToDateTime(row["COM_DATE"]);

@@ -230,7 +230,7 @@ namespace AeriesExtract.Data
                 enroll.ExitCode = r["ER"].ToString();
                 // Only a LOC.U value of exactly "1" means summer school; anything else, including
                 // null from the left join, counts as regular school.
-                enroll.SessionType = r["U"].ToString() == "1" ? SessionType.SummerSchool : SessionType.RegularSchool;
+                enroll.SessionType = r["U"].ToString() == "1" ? 2 : 1;
 
                 enrolls.Add(enroll);
             }

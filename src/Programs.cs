@@ -175,8 +175,8 @@ namespace AeriesExtract.Data
                      row["FN"] = dr["FN"].ToString();
                      row["MN"] = dr["MN"].ToString();
                      row["BD"] = dr["BD"];
-                     // In this path CSE placements get a "CSE_PL_" prefix, e.g. PL "3" becomes
-                     // "CSE_PL_3". The central-server path stores PL unprefixed.
+                     // CSE placements get a "CSE_PL_" prefix, e.g. PL "3" becomes "CSE_PL_3", in both
+                     // paths.
                      row["ProgramId"] = "CSE_PL_" + cse["PL"].ToString();
                      // CSE rows have no eligibility dates, so EligibilityStart and EligibilityEnd
                      // stay DBNull.
@@ -468,9 +468,8 @@ namespace AeriesExtract.Data
                   row["FN"] = dr["FN"].ToString();
                   row["MN"] = dr["MN"].ToString();
                   row["BD"] = dr["BD"];
-                  // In this path PL is stored as is, without the prefix the per-school path adds.
                   // CSE rows are never subject to the exclusion list.
-                  row["ProgramId"] = cse["PL"].ToString();
+                  row["ProgramId"] = "CSE_PL_" + cse["PL"].ToString();
                   row["ProgramStart"] = cse["ED"];
                   row["ProgramEnd"] = cse["XD"];
                   row["AcademicYear"] = string.Format("{0}-{1}", Settings.AeriesSchoolYear, Settings.AeriesSchoolYear + 1);

@@ -55,8 +55,8 @@ namespace AeriesExtract.Data
             else
             {
                 // Zero placeholders keep the column set the same as the master-schedule query. For
-                // the non-start-date case, TN, DS and DE are filled in later from the enrollment
-                // rows.
+                // the non-start-date case, TN, DS, DE and the teacher IDs are filled in later from
+                // the enrollment rows.
                 rostersSQL.Append(", 0 AS [TN]");
                 rostersSQL.Append(", NULL AS [DS]");
                 rostersSQL.Append(", NULL AS [DE]");
@@ -183,8 +183,8 @@ namespace AeriesExtract.Data
                     dataLocal.Columns.Add("TSID3", typeof(string));
                     dataLocal.Columns.Add("U", typeof(string));                    
 
-                    // Columns that come from query expressions can arrive read-only, and TN, DS
-                    // and DE are overwritten below.
+                    // Columns that come from query expressions can arrive read-only, and TN, DS,
+                    // DE and the teacher IDs are overwritten below.
                     foreach (DataColumn column in dataLocal.Columns) column.ReadOnly = false;
 
                     if (!usesMasterSchedule && !useStartDates && staff != null)
@@ -207,6 +207,9 @@ namespace AeriesExtract.Data
                                     row["TN"] = matches[0]["TN"];
                                     row["DS"] = matches[0]["DS"];
                                     row["DE"] = matches[0]["DE"];
+                                    row["TID1"] = matches[0]["TID1"];
+                                    row["TID2"] = matches[0]["TID2"];
+                                    row["TID3"] = matches[0]["TID3"];
                                     for (int i = 1; i < matches.Length; i++)
                                     {
                                         DataRow newRow = dataLocal.NewRow();
@@ -217,6 +220,9 @@ namespace AeriesExtract.Data
                                         newRow["TN"] = matches[i]["TN"];
                                         newRow["DS"] = matches[i]["DS"];
                                         newRow["DE"] = matches[i]["DE"];
+                                        newRow["TID1"] = matches[i]["TID1"];
+                                        newRow["TID2"] = matches[i]["TID2"];
+                                        newRow["TID3"] = matches[i]["TID3"];
                                         dataLocal.Rows.Add(newRow);
                                     }
                                     
@@ -226,6 +232,9 @@ namespace AeriesExtract.Data
                                     row["TN"] = matches[0]["TN"];
                                     row["DS"] = matches[0]["DS"];
                                     row["DE"] = matches[0]["DE"];
+                                    row["TID1"] = matches[0]["TID1"];
+                                    row["TID2"] = matches[0]["TID2"];
+                                    row["TID3"] = matches[0]["TID3"];
                                 }
                                 
                             }

@@ -91,10 +91,7 @@ namespace AeriesExtract.Data
 
                 DataTable pgm = (AccessHelper.DoesTableExist("PGM", connStr)) ? AccessHelper.GetDataTable("SELECT SN, CD, ESD, EED, PSD, PED, ST, ER, SR, SQ FROM PGM", null, connStr) : null;
                 DataTable frm = (AccessHelper.DoesTableExist("FRM", connStr)) ? AccessHelper.GetDataTable("SELECT SN, CD, PSD FROM FRM", null, connStr) : null;
-                // This looks up FAR, but the existence check is on FRE and the query uses the
-                // code-0 connection, so it does not follow the per-school connStr used by the
-                // other lookups.
-                DataTable far = (AccessHelper.DoesTableExist("FRE", connStr)) ? AccessHelper.GetDataTable("SELECT SN, CD, PSD FROM FAR", null, Settings.AeriesConnectionString(0)) : null;
+                DataTable far = (AccessHelper.DoesTableExist("FAR", connStr)) ? AccessHelper.GetDataTable("SELECT SN, CD, PSD FROM FAR", null, connStr) : null;
                 DataTable gte = (AccessHelper.DoesTableExist("GTE", connStr)) ? AccessHelper.GetDataTable("SELECT SN, ESD, EED, PSD, PED, IDT FROM GTE", null, connStr) : null;
                 DataTable act = (AccessHelper.DoesTableExist("ACT", connStr)) ? AccessHelper.GetDataTable("SELECT SN, CD, DT, HR FROM ACT", null, connStr) : null;
 
@@ -467,18 +464,18 @@ namespace AeriesExtract.Data
 
             table.Columns["504PLAN"].ReadOnly = false;
 
-            // t starts as a copy of every row. It is used both to count how often each ID appears
-            // and as the table returned.
-            DataTable t = table.Copy();
+            // t starts empty with the same columns and receives each ID once, the first row
+            // winning, as in the Access path.
+            DataTable t = table.Clone();
 
             foreach (DataRow row in table.Rows)
             {
                 // duplicatd ID?
                 DataRow[] results = t.Select("ID = " + row["ID"].ToString());
 
-                // Only students whose ID occurs once in the result are enriched. IDs that appear
-                // on several rows are skipped here.
-                if (results == null || results.Length <= 1) // can't do reverse logic cause there is no row.ID
+                // Only an ID not yet in t is enriched and imported; later rows with that ID are
+                // skipped.
+                if (results == null || results.Length < 1) // can't do reverse logic cause there is no row.ID
                 {
                     if (pgm != null)
                     {

@@ -31,6 +31,8 @@ namespace AeriesExtract.Data
             sql.Append(", [STU].[FN]");
             sql.Append(", [STU].[MN]");
             sql.Append(", [STU].[BD]");
+            sql.Append(", [STU].[SC] AS [CURRENT_SCHOOL]");
+            sql.Append(", [LOC_C].[NM] AS [CURRENT_SCHOOL_NAME]");
             sql.Append(", [HIS].[CN]");
             sql.Append(", [CRS].[CO]");
             sql.Append(", [HIS].[CO] AS [HIS_CO]");
@@ -38,15 +40,26 @@ namespace AeriesExtract.Data
             sql.Append(", [HIS].[ST]");
             sql.Append(", [CHI].[NM]");
             sql.Append(", [HIS].[TE]");
+            sql.Append(", [TDF].[DE]");
             sql.Append(", [HIS].[GR]");
             sql.Append(", [HIS].[MK]");
             sql.Append(", [HIS].[CR]");
             sql.Append(", [HIS].[CC]");
             sql.Append(", CStr([HIS].[CI]) AS [CI]");
             sql.Append(", [LOC].[NM] AS [LOC_NM]");
-            // This query never selects TDF.DE, CURRENT_SCHOOL or CURRENT_SCHOOL_NAME, and
-            // ProcessTranscripts reads all three by name.
-            sql.Append(" FROM ([STU] INNER JOIN ((([HIS] LEFT JOIN [CRS] ON [HIS].[CN] = [CRS].[CN]) LEFT JOIN [CHI] ON [HIS].[ST] = [CHI].[SCH]) LEFT JOIN [LOC] ON [HIS].[ST] = [LOC].[CD]) ON [STU].[SN] = [HIS].[SN])");
+            sql.Append(" FROM ((([STU] INNER JOIN ((([HIS] LEFT JOIN [CRS] ON [HIS].[CN] = [CRS].[CN]) LEFT JOIN [CHI] ON [HIS].[ST] = [CHI].[SCH]) LEFT JOIN [LOC] ON [HIS].[ST] = [LOC].[CD]) ON [STU].[SN] = [HIS].[SN])");
+            // TDF's S0 to S8 become rows of (SC, CD, DE) as in the SQL Server query. Access does
+            // not compare text with numbers, so the codes are text to match HIS.TE.
+            sql.Append(" LEFT JOIN (SELECT [SC], '1' AS [CD], [S1] AS [DE] FROM [TDF] WHERE LTRIM([CD])=''");
+            sql.Append(" UNION SELECT [SC], '2' AS [CD], [S2] AS [DE] FROM [TDF] WHERE LTRIM([CD])=''");
+            sql.Append(" UNION SELECT [SC], '3' AS [CD], [S3] AS [DE] FROM [TDF] WHERE LTRIM([CD])=''");
+            sql.Append(" UNION SELECT [SC], '4' AS [CD], [S4] AS [DE] FROM [TDF] WHERE LTRIM([CD])=''");
+            sql.Append(" UNION SELECT [SC], '5' AS [CD], [S5] AS [DE] FROM [TDF] WHERE LTRIM([CD])=''");
+            sql.Append(" UNION SELECT [SC], '6' AS [CD], [S6] AS [DE] FROM [TDF] WHERE LTRIM([CD])=''");
+            sql.Append(" UNION SELECT [SC], '7' AS [CD], [S7] AS [DE] FROM [TDF] WHERE LTRIM([CD])=''");
+            sql.Append(" UNION SELECT [SC], '8' AS [CD], [S8] AS [DE] FROM [TDF] WHERE LTRIM([CD])=''");
+            sql.Append(" UNION SELECT [SC], '0' AS [CD], [S0] AS [DE] FROM [TDF] WHERE LTRIM([CD])='') AS [TDF] ON [TDF].[CD] = [HIS].[TE] AND [TDF].[SC] = [STU].[SC])");
+            sql.Append(" LEFT JOIN [LOC] AS [LOC_C] ON [LOC_C].[CD] = [STU].[SC])");
             sql.Append(" WHERE [STU].[TG] <> '*'");
 
             #endregion
@@ -108,9 +121,8 @@ namespace AeriesExtract.Data
                 sql.Append("[STU].[SC]=[HIS].[SC] AND [STU].[SN]=[HIS].[SN])");
 
             // This turns TDF's S0 to S8 columns into rows of (SC, CD, DE), so HIS.TE can be looked
-            // up as a term description. Only the code-1 branch leaves out the DEL = 0 check. UNION
-            // also drops duplicate rows.
-            sql.Append(" LEFT JOIN (SELECT SC, 1 AS [CD], [S1] AS [DE], 1 AS [SQ] FROM TDF WHERE LTRIM([CD])=''");
+            // up as a term description. UNION also drops duplicate rows.
+            sql.Append(" LEFT JOIN (SELECT SC, 1 AS [CD], [S1] AS [DE], 1 AS [SQ] FROM TDF WHERE DEL = 0 AND LTRIM([CD])=''");
             sql.Append(" UNION SELECT SC, 2 AS [CD], [S2] AS [DE], 2 AS [SQ] FROM TDF WHERE DEL = 0 AND LTRIM([CD])=''");
             sql.Append(" UNION SELECT SC, 3 AS [CD], [S3] AS [DE], 3 AS [SQ] FROM TDF WHERE DEL = 0 AND LTRIM([CD])=''");
             sql.Append(" UNION SELECT SC, 4 AS [CD], [S4] AS [DE], 4 AS [SQ] FROM TDF WHERE DEL = 0 AND LTRIM([CD])=''");

@@ -125,7 +125,11 @@ namespace AeriesExtract
                     }
                 }
                 if (Settings.ShouldIncludeExtract("Include-Attendance"))
+                {
+                    WriteAttendFlags(saveLocation);
+                    WriteAttendPers(saveLocation);
                     WriteAttend(saveLocation);
+                }
                 if (Settings.ShouldIncludeExtract("Include-Language"))
                     WriteLanguage(saveLocation);
                 if (Settings.ShouldIncludeExtract("Include-HealthTb"))
@@ -331,7 +335,7 @@ namespace AeriesExtract
                 }
                 writer.Close();
             }
-            WriteLine("Site extract eomplete.");
+            WriteLine("Site extract complete.");
         }
 
         public static void WriteTerms(string saveLocation)
@@ -630,9 +634,7 @@ namespace AeriesExtract
                     int count = languages.Count;
                     foreach (Language language in languages)
                     {
-                        // The label shows index + 1 while the counter shows index, so the two
-                        // numbers differ by one.
-                        WriteDetails(string.Format("Writing entry ({0}) - {1}...", language.StudentID, index + 1).PadRight(50), count, index++);
+                        WriteDetails(string.Format("Writing entry ({0}) - {1}...", language.StudentID, index).PadRight(50), count, index++);
                         writer.WriteLine(language.ToString());
                     }
                 }

@@ -1,0 +1,9 @@
+namespace AeriesExtract.Data
+{
+    public enum Gender
+    {
+        Unknown,
+        Male,
+        Female
+    }
+}
