@@ -175,8 +175,8 @@ namespace AeriesExtract.Data
                      row["FN"] = dr["FN"].ToString();
                      row["MN"] = dr["MN"].ToString();
                      row["BD"] = dr["BD"];
-                     // CSE placements get a "CSE_PL_" prefix, e.g. PL "3" becomes "CSE_PL_3", in both
-                     // paths.
+                     // CSE placements get a "CSE_PL_" prefix in both paths, e.g. PL "3" becomes
+                     // "CSE_PL_3".
                      row["ProgramId"] = "CSE_PL_" + cse["PL"].ToString();
                      // CSE rows have no eligibility dates, so EligibilityStart and EligibilityEnd
                      // stay DBNull.

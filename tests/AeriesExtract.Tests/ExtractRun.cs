@@ -28,7 +28,7 @@ namespace AeriesExtract.Tests
         {
             Folder = Path.Combine(Path.GetTempPath(), "aeriesextract-" + Guid.NewGuid().ToString("N"));
             SaveLocation = Path.Combine(Folder, "out");
-            string build = Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd('/'))));
+            string build = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)));
             Copy(Path.Combine(RepoRoot, "src", "AeriesExtract", "bin", build, "net10.0"), Folder);
 
             string text = File.ReadAllText(Path.Combine(RepoRoot, "src", "AeriesExtract", "App.config"));
@@ -68,7 +68,7 @@ namespace AeriesExtract.Tests
         public static Dictionary<string, string> AllExtracts(bool include)
         {
             XDocument config = XDocument.Load(Path.Combine(RepoRoot, "src", "AeriesExtract", "App.config"));
-            return config.Descendants("add").Select(add => (string)add.Attribute("key")).Where(key => key.StartsWith("Include-"))
+            return config.Root.Element("appSettings").Elements("add").Select(add => (string)add.Attribute("key")).Where(key => key.StartsWith("Include-"))
                 .ToDictionary(key => key, key => include ? "true" : "false");
         }
 
