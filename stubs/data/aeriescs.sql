@@ -179,6 +179,15 @@ INSERT INTO CAR VALUES (1, 2, 1, 1, '1000', '2026-08-17', '2027-06-04', 0);
 INSERT INTO CAR VALUES (1, 2, 3, 3, '3000', '2026-08-17', '2027-06-04', 0);
 INSERT INTO CAR VALUES (1, 2, 4, 4, '4000', '2027-01-05', '2027-06-04', 0);
 
+-- School 3 is not configured: its student's period attendance must stay out of every extract.
+INSERT INTO STU VALUES
+  (3, 1, 3001, '3234567890', 'Perez', 'Ana', '', '', '', '',
+   '2011-04-01', 'F', '700', '', '', 'N', '', '00', '00', '1',
+   '2026-08-17', '2026-08-17', '12', 'Riverside', 'CA', 'US', NULL, '', NULL, '1',
+   NULL, '', '', 9, '1 Mesa Dr', 'Riverside', 'CA', '92501', 'Luis Perez', '',
+   '', '', 7006, 301, 0);
+INSERT INTO CAR VALUES (3, 1, 1, 1, '1000', '2026-08-17', '2027-06-04', 0);
+
 -- Contacts by permanent ID: 1001's primary mother (no address: the student's is used) and
 -- emergency contact; 2001's father. 1002 and 2002 get theirs from the STU parent fields.
 CREATE TABLE CON (PID INT, SQ INT, NM VARCHAR, FN VARCHAR, LN VARCHAR, AD VARCHAR, CY VARCHAR, ST VARCHAR, ZC VARCHAR, TL VARCHAR, WP VARCHAR, CP VARCHAR,
@@ -203,6 +212,8 @@ INSERT INTO CHI VALUES (987, 'Lincoln Middle School', 0);
 CREATE TABLE TDF (SC INT, CD VARCHAR, S0 VARCHAR, S1 VARCHAR, S2 VARCHAR, S3 VARCHAR, S4 VARCHAR, S5 VARCHAR, S6 VARCHAR, S7 VARCHAR, S8 VARCHAR, DEL BIT);
 INSERT INTO TDF VALUES (1, '', 'Year', 'Semester 1', 'Semester 2', 'Quarter 1', 'Quarter 2', 'Quarter 3', 'Quarter 4', 'Summer', 'Intersession', 0);
 INSERT INTO TDF VALUES (2, '', 'Year', 'Trimester 1', 'Trimester 2', 'Trimester 3', '', '', '', 'Summer', '', 0);
+-- A deleted term definition: its names must not reach transcripts.
+INSERT INTO TDF VALUES (1, '', 'Old Year', 'Old Semester 1', 'Old Semester 2', '', '', '', '', '', '', 1);
 
 -- Attendance codes per school; TY sets the flags (2 excused, 4 irregular, 5 tardy, 6 present, 8 tardy not counted).
 CREATE TABLE ABS (SC INT, CD VARCHAR, TI VARCHAR, TY SMALLINT, DEL BIT);
@@ -241,6 +252,7 @@ INSERT INTO ATT VALUES (2, 1, '2026-09-16', 'I', 'I', '', '', '', '', '', '', ''
 INSERT INTO ATT VALUES (2, 2, '2026-09-03', 'T', 'T', '', '', '', '', '', '', '', '', '', '', 0);
 INSERT INTO ATT VALUES (2, 2, '2026-10-01', '', '', '', '', '', '', '', '', '', '', '', '', 0);
 INSERT INTO ATT VALUES (2, 3, '2026-08-26', 'A', 'A', '', '', '', '', '', '', '', '', '', '', 0);
+INSERT INTO ATT VALUES (3, 1, '2026-08-20', '', '', '', 'A', '', '', '', '', '', '', '', '', 0);
 
 -- Immunizations by permanent ID. Dose dates (P polio, D DTP, DB booster, A MMR, Y HIB, I hep B, HA hep A, V varicella, TB Td),
 -- TB tests in two slots (TT1/T1/T3/M1/B1/N1 and TT2/T2/T4/M2/B2/N2; B = X is positive) and summary fields.
