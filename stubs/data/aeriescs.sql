@@ -179,6 +179,11 @@ INSERT INTO CAR VALUES (1, 2, 1, 1, '1000', '2026-08-17', '2027-06-04', 0);
 INSERT INTO CAR VALUES (1, 2, 3, 3, '3000', '2026-08-17', '2027-06-04', 0);
 INSERT INTO CAR VALUES (1, 2, 4, 4, '4000', '2027-01-05', '2027-06-04', 0);
 
+-- Sections scheduled for the coming year, read before the first day of school.
+CREATE TABLE SEC (SC INT, SN INT, SE INT, DEL BIT);
+INSERT INTO SEC VALUES (1, 1, 1, 0);
+INSERT INTO SEC VALUES (1, 2, 3, 0);
+
 -- School 3 is not configured: its student's period attendance must stay out of every extract.
 INSERT INTO STU VALUES
   (3, 1, 3001, '3234567890', 'Perez', 'Ana', '', '', '', '',

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -79,6 +80,25 @@ namespace AeriesExtract.Tests
             Assert.Equal(6, Run.Lines("enrollment.txt").Length);
             Assert.Equal("1234567891\tNguyen\tDaniel\tMinh\t2009-11-02\t1\t2026-08-17\t\t12\t2026-2027\t\tA\t\t1", string.Join("\t", Row("enrollment.txt", "1002").Skip(1)));
             Assert.Equal(new[] { "2026-08-17", "2026-09-04", "1", "2026-2027", "", "", "110", "1" }, Row("enrollment.txt", "2002", "2234567891", "Johnson", "Ethan", "", "2020-09-09", "2", "2026-08-17").Skip(7));
+        }
+
+        [Fact]
+        public void BeforeTheFirstDayEnrollmentsAndRostersComeFromTheStudentsSchedules()
+        {
+            Dictionary<string, string> settings = ExtractRun.AllExtracts(false);
+            settings["AeriesType"] = AccessMode ? "Aeries" : "AeriesCS";
+            settings["SchoolStartDate"] = "2099-08-17";
+            settings["Include-Enrollments"] = "true";
+            settings["Include-Rosters"] = "true";
+
+            ExtractRun run = new ExtractRun(settings);
+
+            // Every student is enrolled from the first day on, with no end.
+            Assert.Equal(new[] { "1001", "1002", "2001", "2002", "2003" }, run.Rows("enrollment.txt").Select(row => row[0]));
+            Assert.Equal(new[] { "2099-08-17\t" }, run.Rows("enrollment.txt").Select(row => row[7] + "\t" + row[8]).Distinct());
+            // The secondary school's sections come from SEC, the elementary teacher from STU.CU.
+            Assert.Equal(new[] { "1\t1\t1000\t501\t2099-08-17\t" }, run.Rows("roster.txt").Where(row => row[0] == "1001").Select(row => string.Join("\t", row.Skip(6).Take(6))));
+            Assert.Equal(new[] { "602", "503" }, run.Rows("roster.txt").Where(row => row[0] == "2002").Select(row => row[9]));
         }
 
         [Fact]
