@@ -42,6 +42,29 @@ namespace AeriesExtract.Tests
         }
 
         [Fact]
+        public void AFailingProgramsExtractIsReportedAndTheRunGoesOn()
+        {
+            Dictionary<string, string> settings = ExtractRun.AllExtracts(false);
+            settings["Include-Programs"] = "true";
+            settings["Include-Attendance"] = "true";
+            settings["AeriesConnectionString"] = "Data Source=data/school{0}.sql";
+
+            // The district file loses the FAR table that the programs extract reads unchecked.
+            ExtractRun run = new ExtractRun(settings, r =>
+            {
+                Directory.CreateDirectory(Path.Combine(r.Folder, "data"));
+                foreach (string file in Directory.GetFiles(Path.Combine(ExtractRun.RepoRoot, "stubs", "data")))
+                    File.Copy(file, Path.Combine(r.Folder, "data", Path.GetFileName(file)));
+                string district = Path.Combine(r.Folder, "data", "school0.sql");
+                File.WriteAllText(district, File.ReadAllText(district).Replace("FAR", "FAR_OLD"));
+            });
+
+            Assert.Contains("no such table: FAR", run.Output);
+            Assert.Contains("Attendance extract complete.", run.Output);
+            Assert.Contains("Done.", run.Output);
+        }
+
+        [Fact]
         public void UploadPutsTheWrittenFilesOnTheServerAndSkipsAFileLeftOut()
         {
             foreach (string file in Directory.GetFiles(SftpHome, "*.txt"))
