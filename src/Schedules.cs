@@ -65,21 +65,27 @@ namespace AeriesExtract.Data
 
                         foreach (DataRow row in sitedata.Rows)
                         {
-                            // Select uses a filter expression built from the raw ID. If a teacher
-                            // ID is empty, the expression "ID = " is malformed and Select throws.
+                            // Select uses a filter expression built from the raw ID, so blank
+                            // co-teacher IDs are skipped.
                             DataRow[] stfs = stfdata.Select("ID = " + row["ID"].ToString());
                             // When no staff row matches, SID stays DBNull, and ProcessSchedules
                             // then writes an empty string.
                             if (stfs != null && stfs.Length > 0)
                                 row["SID"] = stfs[0]["SID"].ToString();
 
-                            stfs = stfdata.Select("ID = " + row["ID2"].ToString());
-                            if (stfs != null && stfs.Length > 0)
-                                row["SID2"] = stfs[0]["SID"].ToString();
+                            if (!string.IsNullOrEmpty(row["ID2"].ToString().Trim()))
+                            {
+                                stfs = stfdata.Select("ID = " + row["ID2"].ToString());
+                                if (stfs != null && stfs.Length > 0)
+                                    row["SID2"] = stfs[0]["SID"].ToString();
+                            }
 
-                            stfs = stfdata.Select("ID = " + row["ID3"].ToString());
-                            if (stfs != null && stfs.Length > 0)
-                                row["SID3"] = stfs[0]["SID"].ToString();
+                            if (!string.IsNullOrEmpty(row["ID3"].ToString().Trim()))
+                            {
+                                stfs = stfdata.Select("ID = " + row["ID3"].ToString());
+                                if (stfs != null && stfs.Length > 0)
+                                    row["SID3"] = stfs[0]["SID"].ToString();
+                            }
                         }
 
                         // Accepting changes marks the filled rows as unchanged before they are
@@ -144,18 +150,24 @@ namespace AeriesExtract.Data
                 foreach (DataRow row in dt.Rows)
                 {
                     // Matches each of the three teacher IDs to a staff SID. Only the first match
-                    // is used, and unmatched IDs leave the SID DBNull.
+                    // is used, blank co-teacher IDs are skipped, and unmatched IDs leave the SID DBNull.
                     DataRow[] stfs = stfdt.Select("ID = " + row["ID"].ToString());
                     if (stfs != null && stfs.Length > 0)
                         row["SID"] = stfs[0]["SID"].ToString();
 
-                    stfs = stfdt.Select("ID = " + row["ID2"].ToString());
-                    if (stfs != null && stfs.Length > 0)
-                        row["SID2"] = stfs[0]["SID"].ToString();
+                    if (!string.IsNullOrEmpty(row["ID2"].ToString().Trim()))
+                    {
+                        stfs = stfdt.Select("ID = " + row["ID2"].ToString());
+                        if (stfs != null && stfs.Length > 0)
+                            row["SID2"] = stfs[0]["SID"].ToString();
+                    }
 
-                    stfs = stfdt.Select("ID = " + row["ID3"].ToString());
-                    if (stfs != null && stfs.Length > 0)
-                        row["SID3"] = stfs[0]["SID"].ToString();
+                    if (!string.IsNullOrEmpty(row["ID3"].ToString().Trim()))
+                    {
+                        stfs = stfdt.Select("ID = " + row["ID3"].ToString());
+                        if (stfs != null && stfs.Length > 0)
+                            row["SID3"] = stfs[0]["SID"].ToString();
+                    }
                 }
 
                 dt.AcceptChanges();

@@ -128,6 +128,24 @@ namespace AeriesExtract.Tests
         }
 
         [Fact]
+        public void StateEducatorIDsStandForTheStaffIDs()
+        {
+            Dictionary<string, string> settings = ExtractRun.AllExtracts(false);
+            settings["AeriesType"] = AccessMode ? "Aeries" : "AeriesCS";
+            settings["UseStateEducatorID"] = "true";
+            foreach (string extract in new[] { "Users", "Terms", "Schedules", "Rosters" })
+                settings["Include-" + extract] = "true";
+
+            ExtractRun run = new ExtractRun(settings);
+
+            Assert.Equal(new[] { "1000501", "1000502", "1000503", "1000601", "1000602" }, run.Rows("users.txt").Select(row => row[0]));
+            // Teacher 101 has no co-teacher, 102 has 503.
+            Assert.Equal(new[] { "1000501", "1000502", "1000503", "1000501", "1000502", "1000503" }, run.Rows("mastschd.txt").Select(row => row[4]));
+            Assert.Equal(new[] { "1000501", "1000502", "1000503" }, run.Rows("roster.txt").Where(row => row[0] == "1001").Select(row => row[9]));
+            Assert.Contains("Done.", run.Output);
+        }
+
+        [Fact]
         public void ContactsComeFromTheContactTableAndTheStudentParentFields()
         {
             Assert.Equal(5, Run.Lines("contacts.txt").Length);
