@@ -17,6 +17,7 @@ namespace AeriesExtract
         private static List<Term> _terms;
         private static Semaphore _sftpLock;
         private static bool _sftpUploading;
+        private static Exception _sftpError;
         /// <summary>
         /// One column short of the buffer width so padded lines overwrite the previous text without
         /// wrapping onto a new line.
@@ -144,13 +145,16 @@ namespace AeriesExtract
                     WriteSpecialEd(saveLocation);
 
                 // The semaphore starts with no count, so WaitOne blocks the main thread until the
-                // upload thread releases it in its finally block, even when uploads fail.
+                // upload thread releases it in its finally block, even when uploads fail. A failed
+                // connection is then reported as the run's error.
                 if (Settings.SFTPEnabled)
                 {
                     WriteLine("\r\nConnecting to SFTP Server...");
                     _sftpLock = new Semaphore(0, 1);
                     new Thread(new ParameterizedThreadStart(t_SFTPProcessing)) { Priority = ThreadPriority.Normal }.Start(saveLocation);
                     _sftpLock.WaitOne();
+                    if (_sftpError != null)
+                        throw _sftpError;
                     WriteLine("File upload complete!");
                 }
 
@@ -202,9 +206,9 @@ namespace AeriesExtract
             };
 
             Sftp sftp = new Sftp(Settings.SFTPHost, Settings.SFTPUserName, Settings.SFTPPassword);
-            sftp.Connect();
             try
             {
+                sftp.Connect();
                 foreach (string fileName in files)
                 {
                     // The attendance flag gates all three attendance-related file names.
@@ -271,6 +275,11 @@ namespace AeriesExtract
                     // print its completion line before the next file starts its own spinner.
                     Thread.Sleep(250);
                 }
+            }
+            catch (Exception ex)
+            {
+                // A server that can't be reached or refuses the login ends the run in Main.
+                _sftpError = ex;
             }
             finally
             {

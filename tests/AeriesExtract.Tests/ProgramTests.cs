@@ -86,5 +86,19 @@ namespace AeriesExtract.Tests
             Assert.True(File.Exists(Path.Combine(SftpHome, "system-info.txt")));
             Assert.False(File.Exists(Path.Combine(SftpHome, "courses.txt")));
         }
+
+        [Fact]
+        public void ARefusedSftpLoginEndsTheRunWithTheErrorReport()
+        {
+            Dictionary<string, string> settings = ExtractRun.AllExtracts(false);
+            settings["SFTPEnabled"] = "true";
+            settings["SFTPPassword"] = "not-the-password";
+
+            ExtractRun run = new ExtractRun(settings);
+
+            Assert.Contains("An error has occured", run.Output);
+            Assert.Contains("Error: Permission denied (password).", run.Output);
+            Assert.DoesNotContain("File upload complete!", run.Output);
+        }
     }
 }
