@@ -47,7 +47,9 @@ namespace AeriesExtract.Data
             sql.Append("\t, ADS.DT AS [CREATED_DATE]");
             sql.Append("\t, ADS.CD AS [CODE]");
             sql.Append("\t, COD.DE AS [CODE_DESC]");
-            sql.Append("\t, CASE WHEN ADS.LCN = '' THEN ADS.SCL ELSE ADS.SCL END AS [LOCATION]");
+            // A blank location code falls back to the school. The school is text here, as LCN is,
+            // in both halves of the UNION.
+            sql.Append("\t, CASE WHEN ADS.LCN = '' THEN CONVERT(VARCHAR(MAX), ADS.SCL) ELSE ADS.LCN END AS [LOCATION]");
             sql.Append("\t, ADS.RF AS [REF_BY]");
             sql.Append("\t, CONVERT(VARCHAR(MAX), ADS.CO) + ' ' + CONVERT(VARCHAR(MAX), ADS.CO2) AS [NOTES]");
             sql.Append("\t, CONVERT(VARCHAR(MAX), EXP.CO) AS [EXP_NOTES]");
@@ -81,7 +83,7 @@ namespace AeriesExtract.Data
             sql.Append("\t, DIS.DT AS [CREATED_DATE]");
             sql.Append("\t, DIS.CD AS [CODE]");
             sql.Append("\t, COD.DE AS [CODE_DESC]");
-            sql.Append("\t, DIS.SCL AS [LOCATION]");
+            sql.Append("\t, CONVERT(VARCHAR(MAX), DIS.SCL) AS [LOCATION]");
             sql.Append("\t, DIS.UN AS [REF_BY]");
             sql.Append("\t, CONVERT(VARCHAR(MAX), DIS.CO) AS [NOTES]");
             sql.Append("\t, '' AS [EXP_NOTES]");

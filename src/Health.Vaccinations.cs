@@ -179,8 +179,8 @@ namespace AeriesExtract.Data
             q.Append("\t, STU.FN");
             q.Append("\t, STU.MN");
             q.Append("\t, STU.BD");
-            // This branch reads the single TB column without UNPIVOT, so it yields one row per IMM
-            // record even when TB is NULL; VDATE then comes back null.
+            // This branch reads the single TB column without UNPIVOT, so records whose TB is NULL
+            // are left out in WHERE, as UNPIVOT skips them in the other branches.
             q.Append("\t, 'TD' AS [TYPE]");
             // The column is named TB here, but UNION takes its column names from the first SELECT,
             // so Process still finds it as VDATE.
@@ -192,7 +192,7 @@ namespace AeriesExtract.Data
             q.Append(" WHERE ");
             // With a plain join the DEL filter for IMM must sit in WHERE, unlike the other
             // branches that filter inside the subquery.
-            q.Append("\tSTU.DEL = 0 AND IMM.DEL = 0");
+            q.Append("\tSTU.DEL = 0 AND IMM.DEL = 0 AND IMM.TB IS NOT NULL");
             q.Append("\tAND [STU].[TG] <> '*'");
             q.Append("\tAND STU.SC IN (" + Settings.AeriesSchoolString + ")");
 

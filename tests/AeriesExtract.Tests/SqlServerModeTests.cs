@@ -39,7 +39,9 @@ namespace AeriesExtract.Tests
         [Fact]
         public void VaccinationsHaveOneLinePerDoseDate()
         {
-            Assert.Equal(19, Run.Lines("health_vaccinations.txt").Length);
+            Assert.Equal(18, Run.Lines("health_vaccinations.txt").Length);
+            // 2001's record has no Td date, so only 1001 has a TD line.
+            Assert.Equal(new[] { "1001 2021-09-01" }, Run.Rows("health_vaccinations.txt").Where(row => row[6] == "TD").Select(row => row[0] + " " + row[7]));
             Assert.Equal(new[] { "2010-05-14", "2010-07-14", "2011-01-10" }, Run.Rows("health_vaccinations.txt").Where(row => row[0] == "1001" && row[6] == "Polio").Select(row => row[7]));
         }
 
@@ -55,7 +57,8 @@ namespace AeriesExtract.Tests
         {
             Assert.Equal(3, Run.Lines("discipline.txt").Length);
             string[] weapon = Row("discipline.txt", "1002");
-            Assert.Equal(new[] { "1", "Patel", "2026-10-02", "2026-10-02", "WP", "Weapon Possession", "1", "", "Patel" }, weapon.Skip(6).Take(9));
+            // The location is ADS.LCN, not the school.
+            Assert.Equal(new[] { "1", "Patel", "2026-10-02", "2026-10-02", "WP", "Weapon Possession", "PK", "", "Patel" }, weapon.Skip(6).Take(9));
             Assert.Equal(new[] { "Expulsion recommended", "2026-10-09" }, weapon.Skip(22).Take(2));
         }
 
