@@ -75,9 +75,9 @@ namespace AeriesExtract.Data
             tsv.Append("\t" + (FEPRedesignationOneYearFollowUpDate.HasValue ? FEPRedesignationOneYearFollowUpDate.Value.ToString("yyyy-MM-dd") : ""));
             tsv.Append("\t" + (FEPRedesignationTwoYearFollowUpDate.HasValue ? FEPRedesignationTwoYearFollowUpDate.Value.ToString("yyyy-MM-dd") : ""));
             tsv.Append("\t" + (RedesignatedFEPOutsideOfDistrict ? 1 : 0).ToString());
-            // Free-text values are appended as they are; a tab or line break inside one would
-            // split the row, which RemoveTabs and RemoveCrLf avoid.
-            tsv.Append("\t" + RedesignatedFEPOutsideOfDistrictNotes);
+            // A tab or line break inside free text would split the row, which RemoveTabs and
+            // RemoveCrLf avoid.
+            tsv.Append("\t" + RedesignatedFEPOutsideOfDistrictNotes.RemoveCrLf().RemoveTabs());
             tsv.Append("\t" + (TransitionDate.HasValue ? TransitionDate.Value.ToString("yyyy-MM-dd") : ""));
             tsv.Append("\t" + (IncompleteAssessment ? 1 : 0).ToString());
             tsv.Append("\t" + AlternativeAssessment);
