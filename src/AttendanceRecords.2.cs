@@ -13,7 +13,7 @@ namespace AeriesExtract.Data
         public static List<Attendance> Get()
         {
             StringBuilder cmdText = new StringBuilder();
-            cmdText.AppendLine("SELECT");
+            cmdText.AppendLine("SELECT DISTINCT");
             cmdText.AppendLine("    SA.ID AS StudentID,");
             cmdText.AppendLine("    SA.SCE AS StudentEnrollmentRecNum,");
             cmdText.AppendLine("    SA.CODE AS AttendanceCode,");
@@ -28,7 +28,8 @@ namespace AeriesExtract.Data
             cmdText.AppendLine("    SISDB.SA,");
             cmdText.AppendLine("    SISDB.SCE");
             cmdText.AppendLine("WHERE");
-            // A student with several SCE rows gets each attendance row repeated once per SCE row.
+            // A student with several SCE rows matches each attendance row once per SCE row, and
+            // DISTINCT keeps it once.
             cmdText.AppendLine("    SA.ID = SCE.ID");
 
             return DB.Execute<Attendance>(cmdText.ToString(), OnRead, OnFillParameters);

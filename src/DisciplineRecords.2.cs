@@ -36,8 +36,8 @@ namespace AeriesExtract.Data
         }
 
         /// <summary>
-        /// EventDate, EventResolvDate and CourtDate must all be non-null, or the DateTime
-        /// conversion throws.
+        /// EventDate must be non-null, or the DateTime conversion throws; an event not yet resolved
+        /// or taken to court has a null EventResolvDate or CourtDate.
         /// </summary>
         public static Discipline OnRead(SqlDataReader reader)
         {
@@ -46,14 +46,14 @@ namespace AeriesExtract.Data
             read.StudentID = Convert.ToString(reader["StudentID"]);
             read.ShortCode = Convert.ToString(reader["ShortCode"]);
             read.EventDate = Convert.ToDateTime(reader["EventDate"]);
-            read.EventResolvDate = Convert.ToDateTime(reader["EventResolvDate"]);
+            read.EventResolvDate = reader["EventResolvDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["EventResolvDate"]);
             read.IncidentID = Convert.ToString(reader["IncidentID"]);
             read.IncidentNarrative = Convert.ToString(reader["IncidentNarrative"]);
             read.InvolvementNarrative = Convert.ToString(reader["InvolvementNarrative"]);
             read.ReportedBy = Convert.ToString(reader["ReportedBy"]);
             read.SiteID = Convert.ToString(reader["SiteID"]);
             read.TakenBy = Convert.ToString(reader["TakenBy"]);
-            read.CourtDate = Convert.ToDateTime(reader["CourtDate"]);
+            read.CourtDate = reader["CourtDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["CourtDate"]);
 
             return read;
         }

@@ -37,14 +37,15 @@ namespace AeriesExtract.Data
         }
 
         /// <summary>
-        /// Both EntryDate and WithdrawalDate must be non-null, or the DateTime conversion throws.
+        /// EntryDate must be non-null, or the DateTime conversion throws; a student still enrolled
+        /// has a null WithdrawalDate.
         /// </summary>
         public static Enrollment OnRead(SqlDataReader reader)
         {
             Enrollment read = new Enrollment();
 
             read.EntryDate = Convert.ToDateTime(reader["EntryDate"]);
-            read.WithdrawalDate = Convert.ToDateTime(reader["WithdrawalDate"]);
+            read.WithdrawalDate = reader["WithdrawalDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["WithdrawalDate"]);
             read.GradeLevel = Convert.ToString(reader["GradeLevel"]);
             read.GraduationSection = Convert.ToString(reader["GraduationSection"]);
             read.SiteID = Convert.ToString(reader["SiteID"]);

@@ -36,8 +36,8 @@ namespace AeriesExtract.Data
         }
 
         /// <summary>
-        /// All three dates are converted, but the query only guarantees one is non-null. A null
-        /// date throws when it is converted.
+        /// The query only guarantees one of the three dates is non-null; a null date is read as
+        /// null.
         /// </summary>
         public static HealthImmunizationSummary OnRead(SqlDataReader reader)
         {
@@ -45,11 +45,11 @@ namespace AeriesExtract.Data
 
             read.StudentID = Convert.ToString(reader["StudentID"]);
             read.ExemptType = Convert.ToString(reader["ExemptType"]);
-            read.ExemptionDate = Convert.ToDateTime(reader["ExemptionDate"]);
+            read.ExemptionDate = reader["ExemptionDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["ExemptionDate"]);
             read.ImmuneComp = Convert.ToString(reader["ImmuneComp"]);
-            read.ImmuneCompDate = Convert.ToDateTime(reader["ImmuneCompDate"]);
+            read.ImmuneCompDate = reader["ImmuneCompDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["ImmuneCompDate"]);
             read.ImmuneElig = Convert.ToString(reader["ImmuneElig"]);
-            read.ImmuneEligDate = Convert.ToDateTime(reader["ImmuneEligDate"]);
+            read.ImmuneEligDate = reader["ImmuneEligDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["ImmuneEligDate"]);
 
             return read;
         }

@@ -43,22 +43,22 @@ namespace AeriesExtract.Data
         }
 
         /// <summary>
-        /// Every date column is converted with ToDateTime. The WHERE clause only requires one of
-        /// them to be non-null, and a null one throws here.
+        /// The WHERE clause only requires one TB column to be non-null; a null date is read as
+        /// null.
         /// </summary>
         public static HealthTb OnRead(SqlDataReader reader)
         {
             HealthTb read = new HealthTb();
 
             read.StudentID = Convert.ToString(reader["StudentID"]);
-            read.SkinTestDate = Convert.ToDateTime(reader["SkinTestDate"]);
-            read.SkinTestReadDate = Convert.ToDateTime(reader["SkinTestReadDate"]);
-            read.ChestXrayDate = Convert.ToDateTime(reader["ChestXrayDate"]);
-            read.ChestXrayReadDate = Convert.ToDateTime(reader["ChestXrayReadDate"]);
+            read.SkinTestDate = reader["SkinTestDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["SkinTestDate"]);
+            read.SkinTestReadDate = reader["SkinTestReadDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["SkinTestReadDate"]);
+            read.ChestXrayDate = reader["ChestXrayDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["ChestXrayDate"]);
+            read.ChestXrayReadDate = reader["ChestXrayReadDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["ChestXrayReadDate"]);
             read.SkinTestResult = Convert.ToString(reader["SkinTestResult"]);
             read.ChestXrayReadResult = Convert.ToString(reader["ChestXrayReadResult"]);
             read.FollowUpRequired = Convert.ToString(reader["FollowUpRequired"]);
-            read.FollowUpDate = Convert.ToDateTime(reader["FollowUpDate"]);
+            read.FollowUpDate = reader["FollowUpDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(reader["FollowUpDate"]);
 
             return read;
         }            

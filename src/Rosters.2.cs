@@ -19,7 +19,7 @@ namespace AeriesExtract.Data
             cmdText.AppendLine("    ,SISDB.MST.MST AS SectionID "); 
             // A CST row with no matching MST section is dropped by the join.
             cmdText.AppendLine("    ,SISDB.CST.ID AS StudentID ");
-            cmdText.AppendLine("    ,SISDB.MST.MST AS TeacherNumber");
+            cmdText.AppendLine("    ,SISDB.MST.TN AS TeacherNumber");
             cmdText.AppendLine("FROM ");
             cmdText.AppendLine("    SISDB.CST, ");
             cmdText.AppendLine("    SISDB.MST ");

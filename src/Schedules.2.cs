@@ -47,6 +47,9 @@ namespace AeriesExtract.Data
                     if (terms2Exclude.IndexOf(term.TermID.ToString(), StringComparison.OrdinalIgnoreCase) == -1)
                         termList.Add(term.TermID);
                 }
+                // With no term left, "IN ()" would not run, and no section can match.
+                if (termList.Count == 0)
+                    return new List<Schedule>();
 
                 List<string> termParameters = new List<string>();
                 for (int i = 0; i < termList.Count; i++)

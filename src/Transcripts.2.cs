@@ -32,7 +32,7 @@ namespace AeriesExtract.Data
             cmdText.AppendLine("		COALESCE(C_CREDFLEX + ' ', '') + COALESCE(C_CREDLANG3 + ' ', '') + COALESCE(C_CREDLANG4 + ' ', '') + COALESCE(C_DEPT + ' ', '') + ");
             cmdText.AppendLine("		COALESCE(C_MAJ + ' ', '') + COALESCE(C_MIN + ' ', '') + COALESCE(C_TITLE + ' ', '') + COALESCE(C_UWGTPT + ' ', '') + COALESCE(C_UC + ' ', '') + ");
             cmdText.AppendLine("		COALESCE(C_PSCOL + ' ', '') + COALESCE(C_PSMAJ + ' ', '') + COALESCE(C_PSACTIVITY + ' ', '') + COALESCE(C_CA_CD_CODES + ' ', '') + ");
-            cmdText.AppendLine("		COALESCE(C_ACTIVITIES + ' ', '') + COALESCE(C_UC + ' ', '') + COALESCE(C_HON + ' ', '') + COALESCE(C_AP__EXAMINATION_COURSE + ' ', '') ");
+            cmdText.AppendLine("		COALESCE(C_ACTIVITIES + ' ', '') + COALESCE(C_HON + ' ', '') + COALESCE(C_AP__EXAMINATION_COURSE + ' ', '') ");
             cmdText.AppendLine("	 ELSE C_FULLCAPTION END AS CourseName,");
             cmdText.AppendLine("    '' AS ProgramStudyCode,");
             cmdText.AppendLine("    SC AS CourseID,");
