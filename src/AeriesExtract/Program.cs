@@ -16,7 +16,7 @@ namespace AeriesExtract
     {
         private static List<Term> _terms;
         private static Semaphore _sftpLock;
-        private static bool _sftpUploading;
+        private static volatile bool _sftpUploading;
         private static Exception _sftpError;
         /// <summary>
         /// One column short of the buffer width so padded lines overwrite the previous text without
@@ -252,7 +252,8 @@ namespace AeriesExtract
                     // The progress thread polls this flag. Clearing it after Put ends the spinner
                     // for this file.
                     _sftpUploading = true;
-                    new Thread(new ParameterizedThreadStart(t_SFTPProgress)) { Priority = ThreadPriority.Normal }.Start(fileName);
+                    Thread progress = new Thread(new ParameterizedThreadStart(t_SFTPProgress)) { Priority = ThreadPriority.Normal };
+                    progress.Start(fileName);
 
                     try
                     {
@@ -271,9 +272,9 @@ namespace AeriesExtract
                     }
 
                     _sftpUploading = false;
-                    // Gives the progress thread one poll interval to see the cleared flag and
-                    // print its completion line before the next file starts its own spinner.
-                    Thread.Sleep(250);
+                    // Waits for the progress thread to see the cleared flag and print its
+                    // completion line before the next file starts its own spinner.
+                    progress.Join();
                 }
             }
             catch (Exception ex)
@@ -297,8 +298,8 @@ namespace AeriesExtract
         {
             string fileName = obj as string;
             int index = 0;
-            // The flag is read without locking. The 250 ms sleeps on both sides keep the threads
-            // from overlapping in practice.
+            // The flag is volatile, and the upload loop joins this thread before the next file
+            // sets it again, so only one spinner runs at a time.
             while (_sftpUploading)
             {
                 Write(string.Format("Uploading '{0}'... {1}\r", fileName, _progressChars[index++ % _progressChars.Length]));
