@@ -62,11 +62,11 @@ namespace AeriesExtract.Data
 			sql.Append(" AND [SC] IN (");
 			// Codes of zero or below are left out of the IN list. If none are positive the list
 			// ends up as "IN ()", which SQL Server rejects.
-			foreach (int bellScheduleKey in codes)
+			foreach (int schoolCode in codes)
 			{
-				if (bellScheduleKey > 0)
+				if (schoolCode > 0)
 				{
-					sql.Append(separator + bellScheduleKey);
+					sql.Append(separator + schoolCode);
 					separator = ",";
 				}
 			}

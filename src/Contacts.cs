@@ -448,7 +448,7 @@ namespace AeriesExtract.Data
 				return null;
 			}
 
-			List<Contact> Contacts = new List<Contact>();
+			List<Contact> contacts = new List<Contact>();
 			// Rows are sorted by student ID, which must be a non-null int, so each student's
 			// contacts stay together in the output.
 			foreach (DataRow row in data.AsEnumerable().OrderBy(r => r.Field<int>("ID")))
@@ -554,9 +554,9 @@ namespace AeriesExtract.Data
 				{
 					record.EmergencyContact = true;
 				}
-				Contacts.Add(record);
+				contacts.Add(record);
 			}
-			return Contacts;
+			return contacts;
 		}
 	}
 }

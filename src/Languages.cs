@@ -102,7 +102,7 @@ namespace AeriesExtract.Data
             q.Append(" AND RTRIM(STU.TG) <> '*'");
 
             var schools = Settings.AeriesSchoolCodes;
-            var commons = "";
+            var comma = "";
 
             // Only positive school codes go into the list, so code 0 never narrows the query; with
             // no positive code the SQL ends in "IN ()" and fails.
@@ -111,8 +111,8 @@ namespace AeriesExtract.Data
             {
                 if (school > 0)
                 {
-                    q.Append(commons + school.ToString());
-                    commons = ",";
+                    q.Append(comma + school.ToString());
+                    comma = ",";
                 }
             }
             q.Append(")");

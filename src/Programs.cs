@@ -82,7 +82,7 @@ namespace AeriesExtract.Data
          int[] schoolCodes = Settings.AeriesSchoolCodes;
          // FAR is read once from connection 0 for all schools. It holds rows for several schools,
          // so the lookup below filters on SC as well as SN.
-         DataTable frm1LEP = AccessHelper.GetDataTable("SELECT [ID], [SC], [SN], [CD], [ESD], [EED], [PSD], [PED] FROM [FAR]", null, Settings.AeriesConnectionString(0));
+         DataTable farData = AccessHelper.GetDataTable("SELECT [ID], [SC], [SN], [CD], [ESD], [EED], [PSD], [PED] FROM [FAR]", null, Settings.AeriesConnectionString(0));
          DataTable freData = null;
          try
          {
@@ -101,9 +101,9 @@ namespace AeriesExtract.Data
             string schoolConnStr = Settings.AeriesConnectionString(schoolCode);
             // DoesTableExist guards tables that not every school database contains. A null table
             // is treated the same as no matching rows.
-            DataTable pgm88Data = AccessHelper.DoesTableExist("PGM", schoolConnStr) ?
+            DataTable pgmData = AccessHelper.DoesTableExist("PGM", schoolConnStr) ?
                AccessHelper.GetDataTable("SELECT [SN], [CD], [ESD], [EED], [PSD], [PED], [ST], [ER], [SR] FROM [PGM]", null, schoolConnStr) : null;
-            DataTable frm88Data = AccessHelper.DoesTableExist("FRM", schoolConnStr) ?
+            DataTable frmData = AccessHelper.DoesTableExist("FRM", schoolConnStr) ?
                AccessHelper.GetDataTable("SELECT [SN], [CD], [ESD], [EED], [PSD], [PED] FROM [FRM]", null, schoolConnStr) : null;
             DataTable gteData = AccessHelper.DoesTableExist("GTE", schoolConnStr) ?
                AccessHelper.GetDataTable("SELECT [SN], [ESD], [EED], [PSD], [PED], [IDT] FROM [GTE]", null, schoolConnStr) : null;
@@ -122,20 +122,20 @@ namespace AeriesExtract.Data
 
             foreach (DataRow dr in students.Rows)
             {
-               DataRow[] pgm88Results = null;
-               if (pgm88Data != null)
+               DataRow[] pgmResults = null;
+               if (pgmData != null)
                {
                   // The filter compares SN as an unquoted value in a DataTable expression, so SN
                   // must be a value the expression parser accepts.
-                  pgm88Results = pgm88Data.Select("SN = " + dr["SN"].ToString());
+                  pgmResults = pgmData.Select("SN = " + dr["SN"].ToString());
                }
-               if (pgm88Results != null && pgm88Results.Length > 0)
+               if (pgmResults != null && pgmResults.Length > 0)
                {
-                  foreach (DataRow pgm88 in pgm88Results)
+                  foreach (DataRow pgm in pgmResults)
                   {
                      // The exclusion list is checked against each PGM code. CSE rows below are
                      // never checked against it.
-                     if (!isExcluded(exclusions, pgm88["CD"].ToString()))
+                     if (!isExcluded(exclusions, pgm["CD"].ToString()))
                      {
                         DataRow row = data.NewRow();
                         row["ID"] = dr["ID"].ToString();
@@ -145,11 +145,11 @@ namespace AeriesExtract.Data
                         row["FN"] = dr["FN"].ToString();
                         row["MN"] = dr["MN"].ToString();
                         row["BD"] = dr["BD"];
-                        row["ProgramId"] = pgm88["CD"].ToString();
-                        row["EligibilityStart"] = pgm88["ESD"];
-                        row["EligibilityEnd"] = pgm88["EED"];
-                        row["ProgramStart"] = pgm88["PSD"];
-                        row["ProgramEnd"] = pgm88["PED"];
+                        row["ProgramId"] = pgm["CD"].ToString();
+                        row["EligibilityStart"] = pgm["ESD"];
+                        row["EligibilityEnd"] = pgm["EED"];
+                        row["ProgramStart"] = pgm["PSD"];
+                        row["ProgramEnd"] = pgm["PED"];
                         // The academic year is formatted from the configured start year, so year Y
                         // becomes "Y-(Y+1)".
                         row["AcademicYear"] = string.Format("{0}-{1}", Settings.AeriesSchoolYear, Settings.AeriesSchoolYear + 1);
@@ -227,16 +227,16 @@ namespace AeriesExtract.Data
                   }
                   else
                   {
-                     DataRow[] frm88Results = null;
-                     if (frm88Data != null)
+                     DataRow[] frmResults = null;
+                     if (frmData != null)
                      {
-                        frm88Results = frm88Data.Select("SN = " + dr["SN"].ToString());
+                        frmResults = frmData.Select("SN = " + dr["SN"].ToString());
                      }
-                     if (frm88Results != null && frm88Results.Length > 0)
+                     if (frmResults != null && frmResults.Length > 0)
                      {
-                        foreach (DataRow frm88 in frm88Results)
+                        foreach (DataRow frm in frmResults)
                         {
-                           string code = frm88["CD"].ToString();
+                           string code = frm["CD"].ToString();
                            if (string.Compare(code, "F", true) == 0 || string.Compare(code, "R", true) == 0)
                            {
                               DataRow row = data.NewRow();
@@ -248,10 +248,10 @@ namespace AeriesExtract.Data
                               row["MN"] = dr["MN"].ToString();
                               row["BD"] = dr["BD"];
                               row["ProgramId"] = "175";
-                              row["EligibilityStart"] = frm88["ESD"];
-                              row["EligibilityEnd"] = frm88["EED"];
-                              row["ProgramStart"] = frm88["PSD"];
-                              row["ProgramEnd"] = frm88["PED"];
+                              row["EligibilityStart"] = frm["ESD"];
+                              row["EligibilityEnd"] = frm["EED"];
+                              row["ProgramStart"] = frm["PSD"];
+                              row["ProgramEnd"] = frm["PED"];
                               row["AcademicYear"] = string.Format("{0}-{1}", Settings.AeriesSchoolYear, Settings.AeriesSchoolYear + 1);
                               data.Rows.Add(row);
                               break;
@@ -260,18 +260,18 @@ namespace AeriesExtract.Data
                      }
                      else
                      {
-                        DataRow[] frm1Results = null;
-                        if (frm1LEP != null)
+                        DataRow[] farResults = null;
+                        if (farData != null)
                         {
                            // SN alone is not unique across schools in FAR, so the current school
                            // code is part of the filter.
-                           frm1Results = frm1LEP.Select("SC = " + schoolCode + " AND SN = " + dr["SN"].ToString());
+                           farResults = farData.Select("SC = " + schoolCode + " AND SN = " + dr["SN"].ToString());
                         }
-                        if (frm1Results != null && frm1Results.Length > 0)
+                        if (farResults != null && farResults.Length > 0)
                         {
-                           foreach (DataRow frm1 in frm1Results)
+                           foreach (DataRow far in farResults)
                            {
-                              string code = frm1["CD"].ToString();
+                              string code = far["CD"].ToString();
                               if (string.Compare(code, "F", true) == 0 || string.Compare(code, "R", true) == 0)
                               {
                                  DataRow row = data.NewRow();
@@ -283,10 +283,10 @@ namespace AeriesExtract.Data
                                  row["MN"] = dr["MN"].ToString();
                                  row["BD"] = dr["BD"];
                                  row["ProgramId"] = "175";
-                                 row["EligibilityStart"] = frm1["ESD"];
-                                 row["EligibilityEnd"] = frm1["EED"];
-                                 row["ProgramStart"] = frm1["PSD"];
-                                 row["ProgramEnd"] = frm1["PED"];
+                                 row["EligibilityStart"] = far["ESD"];
+                                 row["EligibilityEnd"] = far["EED"];
+                                 row["ProgramStart"] = far["PSD"];
+                                 row["ProgramEnd"] = far["PED"];
                                  row["AcademicYear"] = string.Format("{0}-{1}", Settings.AeriesSchoolYear, Settings.AeriesSchoolYear + 1);
                                  data.Rows.Add(row);
                                  break;
@@ -350,7 +350,7 @@ namespace AeriesExtract.Data
          // directly after "[STU].".
          sb.Append(" WHERE [STU].[DEL] = 0 AND [STU].[TG] <> '*' AND [STU].");
          int[] schoolCodes = Settings.AeriesSchoolCodes;
-         string orStr = "";
+         string separator = "";
          StringBuilder sSql = new StringBuilder();
          sSql.Append("[SC] IN (");
          // Only positive school codes are listed, comma-separated. For example, {0, 5, 12} yields
@@ -359,9 +359,9 @@ namespace AeriesExtract.Data
          {
             if (scCode > 0)
             {
-               sSql.Append(orStr);
+               sSql.Append(separator);
                sSql.Append(scCode);
-               orStr = ",";
+               separator = ",";
             }
          }
          sSql.Append(")");
@@ -384,17 +384,17 @@ namespace AeriesExtract.Data
 
          // PGM can be keyed either by the permanent ID or by school code plus student number. This
          // flag picks both the selected columns and the lookup filter below.
-         bool pgm88IsPid = AeriesFunctions.IsPermIdTable("PGM");
+         bool pgmIsPid = AeriesFunctions.IsPermIdTable("PGM");
 
          string connectionString = Settings.AeriesCSConnectionString;
          DataTable students = SQLServerHelper.GetDataTable(sb.ToString(), null, connectionString);
          // When PGM is not keyed by PID, the same school list clause built for STU is appended so
          // that only rows for the configured schools are loaded.
-         DataTable pgm88Data = SQLServerHelper.DoesTableExist("PGM", connectionString) ?
-            SQLServerHelper.GetDataTable("SELECT " + (pgm88IsPid ? "PID" : "SC, SN")+ ", CD, ESD, EED, PSD, PED, ST, ER, SR FROM PGM WHERE PGM.DEL = 0" + (pgm88IsPid ? "" : " AND " + sSql.ToString()), null, Settings.AeriesCSConnectionString) : null;
-         DataTable frm88Data = SQLServerHelper.DoesTableExist("FRM", connectionString) ?
+         DataTable pgmData = SQLServerHelper.DoesTableExist("PGM", connectionString) ?
+            SQLServerHelper.GetDataTable("SELECT " + (pgmIsPid ? "PID" : "SC, SN")+ ", CD, ESD, EED, PSD, PED, ST, ER, SR FROM PGM WHERE PGM.DEL = 0" + (pgmIsPid ? "" : " AND " + sSql.ToString()), null, Settings.AeriesCSConnectionString) : null;
+         DataTable frmData = SQLServerHelper.DoesTableExist("FRM", connectionString) ?
             SQLServerHelper.GetDataTable("SELECT SC, SN, CD, ESD, EED, PSD, PED FROM FRM WHERE DEL = 0", null, Settings.AeriesCSConnectionString) : null;
-         DataTable frm1LEP = SQLServerHelper.DoesTableExist("FAR", connectionString) ?
+         DataTable farData = SQLServerHelper.DoesTableExist("FAR", connectionString) ?
             SQLServerHelper.GetDataTable("SELECT ID, SC, SN, CD, ESD, EED, PSD, PED FROM FAR WHERE DEL = 0", null, Settings.AeriesCSConnectionString) : null;
          DataTable gteData = SQLServerHelper.DoesTableExist("GTE", connectionString) ?
             SQLServerHelper.GetDataTable("SELECT ID, ESD, EED, PSD, PED, IDT FROM GTE WHERE DEL = 0", null, Settings.AeriesCSConnectionString) : null;
@@ -419,17 +419,17 @@ namespace AeriesExtract.Data
          string[] exclusions = Settings.ProgramExclusions;
          foreach (DataRow dr in students.Rows)
          {
-            DataRow[] pgm88Results = null;
-            if (pgm88Data != null)
+            DataRow[] pgmResults = null;
+            if (pgmData != null)
             {
                // This must match the key columns chosen in the PGM query above. PID is compared
                // with the student's ID, otherwise SC and SN are compared together.
-               pgm88Results = pgm88Data.Select(pgm88IsPid ? "PID = " + dr["ID"].ToString() : "SC = " + dr["SC"].ToString() + " AND SN = " + dr["SN"].ToString());
-               if (pgm88Results != null && pgm88Results.Length > 0)
+               pgmResults = pgmData.Select(pgmIsPid ? "PID = " + dr["ID"].ToString() : "SC = " + dr["SC"].ToString() + " AND SN = " + dr["SN"].ToString());
+               if (pgmResults != null && pgmResults.Length > 0)
                {
-                  foreach (DataRow pgm88 in pgm88Results)
+                  foreach (DataRow pgm in pgmResults)
                   {
-                     if (!isExcluded(exclusions, pgm88["CD"].ToString()))
+                     if (!isExcluded(exclusions, pgm["CD"].ToString()))
                      {
                         DataRow row = data.NewRow();
                         row["ID"] = dr["ID"].ToString();
@@ -439,11 +439,11 @@ namespace AeriesExtract.Data
                         row["FN"] = dr["FN"].ToString();
                         row["MN"] = dr["MN"].ToString();
                         row["BD"] = dr["BD"];
-                        row["ProgramId"] = pgm88["CD"].ToString();
-                        row["EligibilityStart"] = pgm88["ESD"];
-                        row["EligibilityEnd"] = pgm88["EED"];
-                        row["ProgramStart"] = pgm88["PSD"];
-                        row["ProgramEnd"] = pgm88["PED"];
+                        row["ProgramId"] = pgm["CD"].ToString();
+                        row["EligibilityStart"] = pgm["ESD"];
+                        row["EligibilityEnd"] = pgm["EED"];
+                        row["ProgramStart"] = pgm["PSD"];
+                        row["ProgramEnd"] = pgm["PED"];
                         row["AcademicYear"] = string.Format("{0}-{1}", Settings.AeriesSchoolYear, Settings.AeriesSchoolYear + 1);
                         data.Rows.Add(row);
                      }
@@ -518,16 +518,16 @@ namespace AeriesExtract.Data
                }
                else
                {
-                  DataRow[] frm88Results = null;
-                  if (frm88Data != null)
+                  DataRow[] frmResults = null;
+                  if (frmData != null)
                   {
-                     frm88Results = frm88Data.Select("SC = " + dr["SC"].ToString() + " AND SN = " + dr["SN"].ToString());
+                     frmResults = frmData.Select("SC = " + dr["SC"].ToString() + " AND SN = " + dr["SN"].ToString());
                   }
-                  if (frm88Results != null && frm88Results.Length > 0)
+                  if (frmResults != null && frmResults.Length > 0)
                   {
-                     foreach (DataRow frm88 in frm88Results)
+                     foreach (DataRow frm in frmResults)
                      {
-                        string code = frm88["CD"].ToString();
+                        string code = frm["CD"].ToString();
                         if (string.Compare(code, "F", true) == 0 || string.Compare(code, "R", true) == 0)
                         {
                            DataRow row = data.NewRow();
@@ -539,10 +539,10 @@ namespace AeriesExtract.Data
                            row["MN"] = dr["MN"].ToString();
                            row["BD"] = dr["BD"];
                            row["ProgramId"] = "175";
-                           row["EligibilityStart"] = frm88["ESD"];
-                           row["EligibilityEnd"] = frm88["EED"];
-                           row["ProgramStart"] = frm88["PSD"];
-                           row["ProgramEnd"] = frm88["PED"];
+                           row["EligibilityStart"] = frm["ESD"];
+                           row["EligibilityEnd"] = frm["EED"];
+                           row["ProgramStart"] = frm["PSD"];
+                           row["ProgramEnd"] = frm["PED"];
                            row["AcademicYear"] = string.Format("{0}-{1}", Settings.AeriesSchoolYear, Settings.AeriesSchoolYear + 1);
                            data.Rows.Add(row);
                            break;
@@ -551,16 +551,16 @@ namespace AeriesExtract.Data
                   }
                   else
                   {
-                     DataRow[] frm1Results = null;
-                     if (frm1LEP != null)
+                     DataRow[] farResults = null;
+                     if (farData != null)
                      {
-                        frm1Results = frm1LEP.Select("SC = " + dr["SC"].ToString() + " AND SN = " + dr["SN"].ToString());
+                        farResults = farData.Select("SC = " + dr["SC"].ToString() + " AND SN = " + dr["SN"].ToString());
                      }
-                     if (frm1Results != null && frm1Results.Length > 0)
+                     if (farResults != null && farResults.Length > 0)
                      {
-                        foreach (DataRow frm1 in frm1Results)
+                        foreach (DataRow far in farResults)
                         {
-                           string code = frm1["CD"].ToString();
+                           string code = far["CD"].ToString();
                            if (string.Compare(code, "F", true) == 0 || string.Compare(code, "R", true) == 0)
                            {
                               DataRow row = data.NewRow();
@@ -572,10 +572,10 @@ namespace AeriesExtract.Data
                               row["MN"] = dr["MN"].ToString();
                               row["BD"] = dr["BD"];
                               row["ProgramId"] = "175";
-                              row["EligibilityStart"] = frm1["ESD"];
-                              row["EligibilityEnd"] = frm1["EED"];
-                              row["ProgramStart"] = frm1["PSD"];
-                              row["ProgramEnd"] = frm1["PED"];
+                              row["EligibilityStart"] = far["ESD"];
+                              row["EligibilityEnd"] = far["EED"];
+                              row["ProgramStart"] = far["PSD"];
+                              row["ProgramEnd"] = far["PED"];
                               row["AcademicYear"] = string.Format("{0}-{1}", Settings.AeriesSchoolYear, Settings.AeriesSchoolYear + 1);
                               data.Rows.Add(row);
                               break;

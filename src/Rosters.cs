@@ -144,7 +144,7 @@ namespace AeriesExtract.Data
             string aeriesConnectionString = Settings.AeriesConnectionString(0);
 
             string sqlGetStaff = "SELECT DISTINCTROW [ID], [FN], [LN], [MN], [SX], [BD], [EM], [SID] FROM [STF]";
-            DataTable staff = null;
+            DataTable enrollments = null;
 
             foreach (int schoolCode in schoolCodes)
             {
@@ -166,7 +166,7 @@ namespace AeriesExtract.Data
                             // Enrollments are read from the connection for code 0 and cover all
                             // schools. The SC filter applied per row below picks the ones for each
                             // school.
-                            staff = AccessHelper.GetDataTable(enrollmentsSQL.ToString(), null, aeriesConnectionString);
+                            enrollments = AccessHelper.GetDataTable(enrollmentsSQL.ToString(), null, aeriesConnectionString);
                         }                        
                     }
 
@@ -174,7 +174,7 @@ namespace AeriesExtract.Data
                     string schoolConnectionString = Settings.AeriesConnectionString(schoolCode);
                    
                     // LOC.U for this school decides the session type written into every row.
-                    DataTable employees = AccessHelper.GetDataTable("SELECT U FROM LOC WHERE CD = " + schoolCode.ToString(), null, schoolConnectionString);
+                    DataTable location = AccessHelper.GetDataTable("SELECT U FROM LOC WHERE CD = " + schoolCode.ToString(), null, schoolConnectionString);
                     DataTable dataLocal = AccessHelper.GetDataTable(sql, null, schoolConnectionString);
                     // These columns are filled only when state educator IDs are used. U is copied
                     // from LOC.
@@ -187,7 +187,7 @@ namespace AeriesExtract.Data
                     // DE and the teacher IDs are overwritten below.
                     foreach (DataColumn column in dataLocal.Columns) column.ReadOnly = false;
 
-                    if (!usesMasterSchedule && !useStartDates && staff != null)
+                    if (!usesMasterSchedule && !useStartDates && enrollments != null)
                     {
                         // Select() returns a snapshot, so rows cloned into dataLocal during the
                         // loop are not matched again.
@@ -195,7 +195,7 @@ namespace AeriesExtract.Data
                         {
                             // A student matches an enrollment by either ID or SN, but only within
                             // the same school.
-                            DataRow[] matches = staff.Select("(ID = " + row["ID"].ToString() + " OR SN = " + row["SN"].ToString() +") AND SC = " + row["SC"].ToString());
+                            DataRow[] matches = enrollments.Select("(ID = " + row["ID"].ToString() + " OR SN = " + row["SN"].ToString() +") AND SC = " + row["SC"].ToString());
 
                             if (matches != null && matches.Length > 0)
                             {
@@ -258,9 +258,9 @@ namespace AeriesExtract.Data
 
                         foreach (DataRow row in dataLocal.Rows)
                         {
-                            if (employees != null && employees.Rows.Count > 0)
+                            if (location != null && location.Rows.Count > 0)
                             {
-                                row["U"] = employees.Rows[0]["U"].ToString();
+                                row["U"] = location.Rows[0]["U"].ToString();
                             }
 
                             if (useStateIDs)
@@ -459,7 +459,7 @@ namespace AeriesExtract.Data
                     parameters.Add(new SqlParameter("@sc", schoolCode));
 
                     // Only non-deleted locations supply U.
-                    DataTable employees = SQLServerHelper.GetDataTable("SELECT U FROM LOC WHERE DEL = 0 AND CD = " + schoolCode.ToString(), null, csConnectionString);
+                    DataTable location = SQLServerHelper.GetDataTable("SELECT U FROM LOC WHERE DEL = 0 AND CD = " + schoolCode.ToString(), null, csConnectionString);
                     DataTable dataLocal = SQLServerHelper.GetDataTable(switchSQL, parameters.ToArray(), csConnectionString);
 
                     dataLocal.Columns.Add("TSID1", typeof(string));
@@ -471,9 +471,9 @@ namespace AeriesExtract.Data
                     {
                         foreach (DataRow row in dataLocal.Rows)
                         {
-                            if (employees != null && employees.Rows.Count > 0)
+                            if (location != null && location.Rows.Count > 0)
                             {
-                                row["U"] = employees.Rows[0]["U"].ToString();
+                                row["U"] = location.Rows[0]["U"].ToString();
                             }
 
                             if (useStateIDs)

@@ -120,14 +120,14 @@ namespace AeriesExtract.Data
 
             // Builds a comma list of codes above zero. For example, sites {1, 0, 5} give "IN
             // (1,5)". If no code is above zero, this produces "IN ()", which the server rejects.
-            string and = "";
+            string separator = "";
             sql.Append(" AND [MST].[SC] IN (");
             foreach (int site in sites)
             {
                 if (site > 0)
                 {
-                    sql.Append(and + site.ToString());
-                    and = ",";
+                    sql.Append(separator + site.ToString());
+                    separator = ",";
                 }
             }
             sql.Append(")");

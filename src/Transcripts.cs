@@ -84,7 +84,7 @@ namespace AeriesExtract.Data
 
             // When IsPermIdTable("HIS") is true, history is joined on permanent ID. Otherwise it
             // is joined on school code plus student number.
-            bool aeries4 = AeriesFunctions.IsPermIdTable("HIS");
+            bool permIdTable = AeriesFunctions.IsPermIdTable("HIS");
 
             StringBuilder sql = new StringBuilder();
 
@@ -115,7 +115,7 @@ namespace AeriesExtract.Data
 
             sql.Append(" ON ");
 
-            if (aeries4)
+            if (permIdTable)
                 sql.Append("[STU].[ID]=[HIS].[PID])");
             else
                 sql.Append("[STU].[SC]=[HIS].[SC] AND [STU].[SN]=[HIS].[SN])");
