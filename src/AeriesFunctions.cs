@@ -195,7 +195,7 @@ namespace AeriesExtract.Data
         /// </summary>
         public static int NextYear(int year)
         {
-            if(year < 99) { return (year) + 1; }
+            if(year < 99) { return year + 1; }
             return 0;
         }
 

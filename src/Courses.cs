@@ -23,7 +23,7 @@ namespace AeriesExtract.Data
             // from in SC.
             string courseSQL = "SELECT [CN], [CO], [LO], [HI], [DC], '{0}' AS [SC], [TG], [E1], [NA], [CP], [CR], [MC], [CL], [NCC], [CA1], [E1] FROM [CRS]";
 
-            System.Data.DataTable data = new System.Data.DataTable();
+            DataTable data = new DataTable();
             data.Columns.Add("CN", typeof(string));
             data.Columns.Add("CO", typeof(string));
             data.Columns.Add("LO", typeof(string));
@@ -52,11 +52,11 @@ namespace AeriesExtract.Data
                 // Department descriptions are read from each school's own database, alongside that
                 // school's courses.
                 var courseDesc = AccessHelper.GetDataTable("SELECT [CD], [DE] FROM [COD] WHERE [TC] = 'CRS' AND [FC] = 'DC'", null, connectString);
-                foreach (System.Data.DataRow row in table.Rows)
+                foreach (DataRow row in table.Rows)
                 {
                     // Single quotes in the course number are doubled so the filter expression
                     // stays valid, for example O'X becomes O''X.
-                    System.Data.DataRow[] foundRows = data.Select("CN = '" + row["CN"].ToString().Replace("'", "''") + "'");
+                    DataRow[] foundRows = data.Select("CN = '" + row["CN"].ToString().Replace("'", "''") + "'");
                     if (foundRows != null && foundRows.Length > 0)
                     {
                         // A matching number and title, ignoring case and surrounding spaces,
@@ -143,12 +143,12 @@ namespace AeriesExtract.Data
                 delimiter = ",";
             }
 
-            System.Data.DataTable data = SQLServerHelper.GetDataTable(courseSQL.ToString(), null, Settings.AeriesCSConnectionString);
+            DataTable data = SQLServerHelper.GetDataTable(courseSQL.ToString(), null, Settings.AeriesCSConnectionString);
             data.Columns.Add("DC_DESC", typeof(string));
             data.Columns["SC"].ReadOnly = false;
             data.Columns["SC"].MaxLength = 512;
-            System.Data.DataTable courseDesc = SQLServerHelper.GetDataTable("SELECT [CD], [DE] FROM [COD] WHERE [TC] = 'CRS' AND [FC] = 'DC' AND [DEL] = 0 AND [SC] = 0", null, Settings.AeriesCSConnectionString);
-            foreach (System.Data.DataRow row in data.Rows)
+            DataTable courseDesc = SQLServerHelper.GetDataTable("SELECT [CD], [DE] FROM [COD] WHERE [TC] = 'CRS' AND [FC] = 'DC' AND [DEL] = 0 AND [SC] = 0", null, Settings.AeriesCSConnectionString);
+            foreach (DataRow row in data.Rows)
             {
                 row["SC"] = schoolList.ToString();
                 row["DC_DESC"] = (courseDesc.AsEnumerable().Where(c => c["CD"].ToString() == row["DC"].ToString()).Select((c) => { return c["DE"].ToString(); })).SingleOrDefault();
@@ -164,7 +164,7 @@ namespace AeriesExtract.Data
         /// Maps rows to Course objects. Returns null for a null table and an empty list for a table
         /// with no rows. LO and HI must hold numbers for the integer conversion to succeed.
         /// </summary>
-        internal static System.Collections.Generic.List<Course> ProcessCourses(System.Data.DataTable data)
+        internal static System.Collections.Generic.List<Course> ProcessCourses(DataTable data)
         {
             if (data == null)
             {
@@ -172,7 +172,7 @@ namespace AeriesExtract.Data
             }
 
             System.Collections.Generic.List<Course> courseList = new System.Collections.Generic.List<Course>();
-            foreach (System.Data.DataRow row in data.Rows)
+            foreach (DataRow row in data.Rows)
             {
                 Course course = new Course();
                 course.CourseID = row["CN"].ToString();

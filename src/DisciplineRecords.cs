@@ -98,7 +98,7 @@ namespace AeriesExtract.Data
             sql.Append(" WHERE");
             sql.Append("\tSTU.DEL = 0 AND DIS.DEL = 0");
             sql.Append("\tAND STU.SC IN (" + Settings.AeriesSchoolString + ")");
-            System.Data.DataTable data = SQLServerHelper.GetDataTable(sql.ToString(), null, Settings.AeriesCSConnectionString);
+            DataTable data = SQLServerHelper.GetDataTable(sql.ToString(), null, Settings.AeriesCSConnectionString);
 
             return Process(data);
         }
@@ -107,7 +107,7 @@ namespace AeriesExtract.Data
         /// Returns null for a null table or a table with no rows, so callers must treat null as "no
         /// records".
         /// </summary>
-        internal static List<Discipline> Process(System.Data.DataTable data)
+        internal static List<Discipline> Process(DataTable data)
         {
             if (data == null)
             {
@@ -120,7 +120,7 @@ namespace AeriesExtract.Data
             }
 
             List<Discipline> dataList = new List<Discipline>();
-            foreach (System.Data.DataRow row in data.Rows)
+            foreach (DataRow row in data.Rows)
             {
                 Discipline newDiscipline = new Discipline();
                 newDiscipline.StudentID = row["ID"].ToString();

@@ -11,13 +11,13 @@ namespace AeriesExtract.Data
         public string LastName { get; set; }
         public string FirstName { get; set; }
         public string MiddleName { get; set; }
-        public System.Nullable<System.DateTime> BirthDate { get; set; }
+        public System.DateTime? BirthDate { get; set; }
         public int SiteID { get; set; }
-        public System.Nullable<System.DateTime> EnrollmentStart { get; set; }
-        public System.Nullable<System.DateTime> EnrollmentEnd { get; set; }
+        public System.DateTime? EnrollmentStart { get; set; }
+        public System.DateTime? EnrollmentEnd { get; set; }
         public int GradeLevel { get; set; }
         public string AcademicYear { get; set; }
-        public System.Nullable<bool> IsPrimaryADA { get; set; }
+        public bool? IsPrimaryADA { get; set; }
         public string AttendanceCategory { get; set; }
         public string ExitCode { get; set; }
         public int SessionType { get; set; }

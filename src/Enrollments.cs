@@ -96,10 +96,8 @@ namespace AeriesExtract.Data
 
                 sql.Append(" ORDER BY [ENR].[ID], [ENR].[YR]");
 
-                var data = new DataTable();
-
                 // Site 0 selects the connection string used for the single year-wide query.
-                data = AccessHelper.GetDataTable(sql.ToString(), null, Settings.AeriesConnectionString(0));
+                var data = AccessHelper.GetDataTable(sql.ToString(), null, Settings.AeriesConnectionString(0));
 
                 return ProcessEnrollments(data);
             }
@@ -176,9 +174,7 @@ namespace AeriesExtract.Data
                 }
             }
 
-            var data = new DataTable();
-
-            data = SQLServerHelper.GetDataTable(sql.ToString(), null, Settings.AeriesCSConnectionString);
+            var data = SQLServerHelper.GetDataTable(sql.ToString(), null, Settings.AeriesCSConnectionString);
 
             return ProcessEnrollments(data);
         }
@@ -201,7 +197,7 @@ namespace AeriesExtract.Data
             foreach (DataRow r in data.Rows)
             {
                 enroll = new Enrollment();
-                entryDate = r["ED"] == System.DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["ED"]);
+                entryDate = r["ED"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["ED"]);
                 // A null year gives 0, which makes AcademicYear empty. Otherwise 2023 becomes
                 // "2023-2024".
                 yearID = r["YR"] == DBNull.Value ? 0 : Convert.ToInt32(r["YR"]);
@@ -211,11 +207,11 @@ namespace AeriesExtract.Data
                 enroll.LastName = r["LN"].ToString();
                 enroll.FirstName = r["FN"].ToString();
                 enroll.MiddleName = r["MN"].ToString();
-                enroll.BirthDate = r["BD"] == System.DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["BD"]);
+                enroll.BirthDate = r["BD"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["BD"]);
                 // SC and GR are converted without a DBNull check, so a null in either throws.
                 enroll.SiteID = Convert.ToInt32(r["SC"]);
                 enroll.EnrollmentStart = entryDate;
-                enroll.EnrollmentEnd = r["LD"] == System.DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["LD"]);
+                enroll.EnrollmentEnd = r["LD"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["LD"]);
                 enroll.GradeLevel = AlmeVik.ConvertAeriesGrade(Convert.ToInt32(r["GR"]));
                 enroll.AcademicYear = yearID > 0 ? string.Format("{0}-{1}", yearID, yearID + 1) : string.Empty;
                 enroll.IsPrimaryADA = null;

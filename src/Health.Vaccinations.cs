@@ -231,9 +231,9 @@ namespace AeriesExtract.Data
                 vaccination.MiddleName = vaccRow["MN"].ToString().Trim();
                 // A NULL birth date becomes an empty DateTime? instead of failing in
                 // Convert.ToDateTime.
-                vaccination.BirthDate = vaccRow["BD"] == DBNull.Value ? new DateTime?() : Convert.ToDateTime(vaccRow["BD"]);
+                vaccination.BirthDate = vaccRow["BD"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(vaccRow["BD"]);
                 vaccination.VaccinationType = vaccRow["TYPE"].ToString();
-                vaccination.VaccinationDate = vaccRow["VDATE"] == DBNull.Value ? new DateTime?() : Convert.ToDateTime(vaccRow["VDATE"]);
+                vaccination.VaccinationDate = vaccRow["VDATE"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(vaccRow["VDATE"]);
 
                 vaccinations.Add(vaccination);
             }

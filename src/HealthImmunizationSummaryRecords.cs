@@ -85,15 +85,15 @@ namespace AeriesExtract.Data
                 htRow.LastName = r["LN"].ToString().Trim();
                 htRow.FirstName = r["FN"].ToString().Trim();
                 htRow.MiddleName = r["MN"].ToString().Trim();
-                htRow.BirthDate = r["BD"] == System.DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["BD"]);
+                htRow.BirthDate = r["BD"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["BD"]);
                 htRow.AllRequirementsMet = IsSet(r["REQ_MET"].ToString());
-                htRow.DateAllReqMet = r["REQ_MET_DATE"] == System.DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["REQ_MET_DATE"]);
-                htRow.CurrentlyUpToDate = r["CURR_UP_TO_DATE"] == System.DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["CURR_UP_TO_DATE"]);
+                htRow.DateAllReqMet = r["REQ_MET_DATE"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["REQ_MET_DATE"]);
+                htRow.CurrentlyUpToDate = r["CURR_UP_TO_DATE"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["CURR_UP_TO_DATE"]);
                 htRow.PermWaiverMedical = IsSet(r["WAIVER_MED"].ToString());
                 htRow.TempWaiverMedical = IsSet(r["WAIVER_MED_TEMP"].ToString());
                 htRow.PersonalBeliefsWaiver = IsSet(r["WAIVER_PERSONAL"].ToString());
                 htRow.VaricellaVaccineExemption = IsSet(r["WAIVER_VAR_EX"].ToString());
-                htRow.VaricellaVaccineExemptionDate = r["WAIVER_VAR_EXD"] == System.DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["WAIVER_VAR_EXD"]);
+                htRow.VaricellaVaccineExemptionDate = r["WAIVER_VAR_EXD"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["WAIVER_VAR_EXD"]);
 
                 dataRows.Add(htRow);
             }

@@ -123,10 +123,10 @@ namespace AeriesExtract.Data
                 htRow.LastName = r["LN"].ToString().Trim();
                 htRow.FirstName = r["FN"].ToString().Trim();
                 htRow.MiddleName = r["MN"].ToString().Trim();
-                htRow.BirthDate = r["BD"] == System.DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["BD"]);
+                htRow.BirthDate = r["BD"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["BD"]);
                 htRow.TestType = r["TEST_TYPE"].ToString();
-                htRow.TestDate = r["TEST_DATE"] == System.DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["TEST_DATE"]);
-                htRow.ReadDate = r["READ_DATE"] == System.DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["READ_DATE"]);
+                htRow.TestDate = r["TEST_DATE"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["TEST_DATE"]);
+                htRow.ReadDate = r["READ_DATE"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["READ_DATE"]);
                 htRow.MillimeterInduration = r["MM_IND"].ToString();
                 // Only "X" in POS, ignoring case and spaces, gives "P"; anything else, including
                 // blank, gives "N". The NEG column is read but not used.

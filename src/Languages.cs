@@ -139,25 +139,25 @@ namespace AeriesExtract.Data
                 language.StudentLastName = langRow["LN"].ToString();
                 language.StudentFirstName = langRow["FN"].ToString();
                 language.StudentMiddleName = langRow["MN"].ToString();
-                language.BirthDate = langRow["BD"] == DBNull.Value ? new DateTime?() : Convert.ToDateTime(langRow["BD"]);
-                language.LEPDate = langRow["SD"] == DBNull.Value ? new DateTime?() : Convert.ToDateTime(langRow["SD"]);
-                language.RedesignationDate = langRow["RD1"] == DBNull.Value ? new DateTime?() : Convert.ToDateTime(langRow["RD1"]);
+                language.BirthDate = langRow["BD"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(langRow["BD"]);
+                language.LEPDate = langRow["SD"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(langRow["SD"]);
+                language.RedesignationDate = langRow["RD1"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(langRow["RD1"]);
                 language.FirstLanguage = langRow["L1"].ToString();
                 language.HomeLanguage = langRow["L3"].ToString();
                 language.AdultLanguage = langRow["L4"].ToString();
-                language.USSchoolEntryDate = langRow["USS"] == DBNull.Value ? new DateTime?() : Convert.ToDateTime(langRow["USS"]);
-                language.CASchoolEntryDate = langRow["STS"] == DBNull.Value ? new DateTime?() : Convert.ToDateTime(langRow["STS"]);
+                language.USSchoolEntryDate = langRow["USS"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(langRow["USS"]);
+                language.CASchoolEntryDate = langRow["STS"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(langRow["STS"]);
                 // SR fills ELProgram and PR fills ELSetting.
                 language.ELProgram = langRow["SR"].ToString();
                 language.ELSetting = langRow["PR"].ToString();
 
                 // RD1 fills both RedesignationDate and FEPRedesignationDate, so the two are always
                 // equal.
-                language.FEPRedesignationDate = langRow["RD1"] == DBNull.Value ? new DateTime?() : Convert.ToDateTime(langRow["RD1"]);
+                language.FEPRedesignationDate = langRow["RD1"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(langRow["RD1"]);
                 // Fields not read here, such as the survey date, waiver and assessment values,
                 // stay null or false and export as empty or 0.
-                language.FEPRedesignationOneYearFollowUpDate = langRow["RD4"] == DBNull.Value ? new DateTime?() : Convert.ToDateTime(langRow["RD4"]);
-                language.FEPRedesignationTwoYearFollowUpDate = langRow["RD5"] == DBNull.Value ? new DateTime?() : Convert.ToDateTime(langRow["RD5"]);
+                language.FEPRedesignationOneYearFollowUpDate = langRow["RD4"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(langRow["RD4"]);
+                language.FEPRedesignationTwoYearFollowUpDate = langRow["RD5"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(langRow["RD5"]);
 
                 languages.Add(language);
             }

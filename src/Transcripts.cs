@@ -182,7 +182,7 @@ namespace AeriesExtract.Data
                 transcript.StudentLastName = row["LN"].ToString().Trim();
                 transcript.StudentFirstName = row["FN"].ToString().Trim();
                 transcript.StudentMiddleName = row["MN"].ToString().Trim();
-                transcript.BirthDate = row["BD"] != System.DBNull.Value ? Convert.ToDateTime(row["BD"]) : new DateTime?();
+                transcript.BirthDate = row["BD"] != DBNull.Value ? Convert.ToDateTime(row["BD"]) : (DateTime?)null;
                 transcript.CourseID = row["CN"].ToString();
                 transcript.CourseName = row["CO"].ToString();
 

@@ -303,7 +303,7 @@ namespace AeriesExtract.Data
                 user.LastName = row["LastName"].ToString();
                 user.FirstName = row["FirstName"].ToString();
                 user.MiddleName = row["MiddleName"].ToString();
-                user.BirthDate = row["BirthDate"] == DBNull.Value ? null : new DateTime?(Convert.ToDateTime(row["BirthDate"]));
+                user.BirthDate = row["BirthDate"] == DBNull.Value ? null : (DateTime?)Convert.ToDateTime(row["BirthDate"]);
                 user.Gender = row["Gender"].ToString();
                 user.EMailAddress = row["EmailAddress"].ToString();
                 // Always the state ID, whichever value UserID uses.
@@ -321,8 +321,8 @@ namespace AeriesExtract.Data
                 user.Zip = row["Zip"].ToString();
                 user.JobTitle = row["JobTitle"].ToString();
                 user.EducationLevel = row["EducationLevel"].ToString();
-                user.HireDate = row["HireDate"] == DBNull.Value ? null : new DateTime?(Convert.ToDateTime(row["HireDate"]));
-                user.ExitDate = row["ExitDate"] == DBNull.Value ? null : new DateTime?(Convert.ToDateTime(row["ExitDate"]));
+                user.HireDate = row["HireDate"] == DBNull.Value ? null : (DateTime?)Convert.ToDateTime(row["HireDate"]);
+                user.ExitDate = row["ExitDate"] == DBNull.Value ? null : (DateTime?)Convert.ToDateTime(row["ExitDate"]);
                 // Convert.ToBoolean accepts both the bool stored by GetAeriesCSUsers and the text
                 // "True" that the string Active column in GetAeriesUsers holds.
                 user.Active = Convert.ToBoolean(row["Active"]);

@@ -162,7 +162,7 @@ namespace AeriesExtract
 
                 // Example: 3725.5 s gives hours 1, minutes (int)125.5 / 60 = 2, seconds 5.5,
                 // printed as 01:02:05.5.
-                double elapsed = (double)(endCount - startCount) / (double)frequency;
+                double elapsed = (double)(endCount - startCount) / frequency;
                 int hours = (int)(elapsed / 3600d);
                 int minutes = (int)(elapsed % 3600d) / 60;
                 double seconds = elapsed % 60d;
@@ -769,7 +769,7 @@ namespace AeriesExtract
         /// </summary>
         public static void WriteDetails(string msg, int itemCount, int itemNumber)
         {
-            decimal percent = (decimal)itemNumber / (decimal)itemCount;
+            decimal percent = (decimal)itemNumber / itemCount;
             Write(string.Format("{0} - {1} of {2} - {3}\r", msg, itemNumber, itemCount, string.Format("{0:##0%}", percent).PadLeft(4)));
         }
 
