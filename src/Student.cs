@@ -105,7 +105,7 @@ namespace AeriesExtract.Data
             sb.Append("\t" + this.Race);
             sb.Append("\t" + this.Race2);
             sb.Append("\t" + this.Race3);
-            // Flags are written as 1 or 0 here and at lines 444 to 446.
+            // Flags are written as 1 or 0 here and for the three release flags below.
             sb.Append("\t" + (this.IsHispanic ? 1 : 0).ToString());
             sb.Append("\t" + this.PrimaryLanguage);
             sb.Append("\t" + this.CorrespondenceLanguage);
